@@ -1,0 +1,29 @@
+using System;
+using System.Text;
+
+namespace SelvaRel.Utils
+{
+    public class Randoms
+    {
+        public static string RandomString(int size, bool lowerCase)
+        {
+            StringBuilder builder = new StringBuilder();
+            Random random = new Random();
+            char ch;
+            for (int i = 0; i < size; i++)
+            {
+                ch = Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65)));
+                builder.Append(ch);
+            }
+
+            builder.Append(random.Next());
+
+            if (lowerCase)
+            {
+                return builder.ToString().ToLower();
+            }
+
+            return builder.ToString();
+        }
+    }
+}
