@@ -5,6 +5,19 @@ namespace SelvaRel.Droid {
 	
 	public partial class Resource {
 		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f020000
+			public const int ic_stat_name = 2130837504;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
 		public partial class Styleable {
 			
 			static Styleable() {

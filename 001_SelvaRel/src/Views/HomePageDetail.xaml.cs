@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml.Diagnostics;
 namespace SelvaRel.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/HomePageDetail.xaml")]
     public partial class HomePageDetail : SelvaRel.Templates.WebViewPage
     {
         /// <summary>

@@ -2,6 +2,7 @@ using Android.App;
 using SelvaRel.Droid.DependencyService;
 using SelvaRel.DependencyService;
 using Xamarin.Forms;
+using Application = Android.App.Application;
 
 [assembly: Dependency(typeof(PackageName))]
 
