@@ -19,11 +19,11 @@ namespace SelvaRel.Droid.DependencyService
         [Obsolete]
         public async Task Register()
         {
-            // The token is stored by OnTokenRefresh; until that has run it may be null and nothing
+            // The token is stored by OnTokenRefresh; until that has run it is empty and nothing
             // is sent.
             var token = Preference.GetNotificationPushToken();
             System.Console.WriteLine("token android: " + token);
-            if(token != null)
+            if(!string.IsNullOrEmpty(token))
                 await MyFirebaseIIDService.SendRegistrationToServerAsync(token);
         }
 
