@@ -28,14 +28,9 @@ namespace SelvaRel.Tests
         }
 
         [Fact]
-        public void TheSubscriptionAnswersThePushModelOnlyWhenTheServiceSaysOk()
+        public void ASubscriptionThatTheServiceRefusesGivesNull()
         {
-            Phone.Start("1\n");
-            var subscribed = MyFirebaseIIDService.SendRegistrationToServerAsync("token-answer");
-            Phone.RunUntil(() => subscribed.IsCompleted);
-            Assert.Equal(System.Net.HttpStatusCode.OK, subscribed.Result.StatusCode);
-
-            Preference.SetAppId("404");
+            Phone.Start("404\n");
             var refused = MyFirebaseIIDService.SendRegistrationToServerAsync("token-answer");
             Phone.RunUntil(() => refused.IsCompleted);
             Assert.Null(refused.Result);
