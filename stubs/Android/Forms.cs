@@ -29,7 +29,6 @@ namespace Xamarin.Forms
                 return;
             initialized = true;
             Device.PlatformServices = new AndroidPlatformServices();
-            Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, alert) =>
             {

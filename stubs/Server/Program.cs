@@ -44,7 +44,6 @@ namespace SelvaRel.Server
                     // Up to date: the same keys, with no content.
                     foreach (var key in configuration.Where(property => property.Value?.GetValueKind() != JsonValueKind.Number).Select(property => property.Key).ToList())
                         configuration[key] = null;
-                    configuration["version"] = version;
                     configuration["status"] = "ok";
                 }
                 else
