@@ -20,8 +20,11 @@ namespace SelvaRel.Droid
         {
             Android.Util.Log.Debug(TAG, "From: " + message.From);
 
-            // GetNotification() is null for data-only messages, so this line assumes the message
-            // carries a notification payload.
+            // GetNotification() is null for data-only messages, which have nothing to show.
+            if (message.GetNotification() == null)
+            {
+                return;
+            }
             string messageBody = message.GetNotification().Body;
             Android.Util.Log.Debug(TAG, "Notification Message Body: " + messageBody);
 

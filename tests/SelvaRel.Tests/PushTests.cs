@@ -75,6 +75,10 @@ namespace SelvaRel.Tests
         public void AMessageShowsANotificationThatOpensTheAppOnTheChannelFromAndroidO()
         {
             Phone.Start("");
+            var dataOnly = NotificationManager.Posted.Count;
+            new MyFirebaseMessagingService().OnMessageReceived(new RemoteMessage("sender", null));
+            Assert.Equal(dataOnly, NotificationManager.Posted.Count);
+
             foreach (var (sdk, channel) in new[] { (BuildVersionCodes.N, null), (BuildVersionCodes.O, "my_notification_channel") })
             {
                 Build.VERSION.SdkInt = sdk;

@@ -93,6 +93,12 @@ namespace SelvaRel.Tests
 
             string script = null;
             ((IWebViewController)view).EvaluateJavaScriptRequested += evaluated => Task.FromResult(script = evaluated);
+            // After a load the loader stays a moment, without holding the main thread.
+            view.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, view.Source, Home, WebNavigationResult.Success));
+            Assert.True(page.IsBusy);
+            Phone.RunUntil(() => !page.IsBusy);
+            Assert.Equal(WebviewTools.EvaluateJavaScriptAsync(), script);
+            script = null;
             Phone.Follow(menu, "menu:2");
             Assert.StartsWith("<h1>Contact</h1>", ((HtmlWebViewSource)view.Source).Html);
             Assert.Equal(WebviewTools.EvaluateJavaScriptAsync(), script);

@@ -62,10 +62,15 @@ namespace SelvaRel.Tests
         }
 
         [Fact]
-        public void OfflineWithNothingCachedAlertsThenOuiTriesAgainAndNonCloses()
+        public void OfflineOrAFailedDownloadWithNothingCachedAlertsThenOuiTriesAgainAndNonCloses()
         {
             var activity = Phone.Start("1\nOui\n", () => Connectivity.NetworkAccess = NetworkAccess.None);
 
+            Phone.RunUntil(() => activity.IsFinishing);
+            Assert.Equal(2, Phone.Output.ToString().Split("Alert: Erreur de connexion").Length - 1);
+
+            // The service knows no app 404, so each download fails.
+            activity = Phone.Start("404\nOui\n");
             Phone.RunUntil(() => activity.IsFinishing);
             Assert.Equal(2, Phone.Output.ToString().Split("Alert: Erreur de connexion").Length - 1);
         }

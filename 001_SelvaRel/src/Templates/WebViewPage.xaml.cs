@@ -105,7 +105,7 @@ namespace SelvaRel.Templates
             webViewContent.Source = url;
         }
 
-        protected void WebView_Navigated(object sender, WebNavigatedEventArgs e)
+        protected async void WebView_Navigated(object sender, WebNavigatedEventArgs e)
         {
             if (e.Url.StartsWith("tel:"))
             {
@@ -128,7 +128,7 @@ namespace SelvaRel.Templates
             }
 
             webViewContent.EvaluateJavaScriptAsync(WebviewTools.EvaluateJavaScriptAsync());
-            System.Threading.Thread.Sleep(new Random().Next(1000, 2000));
+            await System.Threading.Tasks.Task.Delay(new Random().Next(1000, 2000));
             IsBusy = false;
         }
 

@@ -159,6 +159,19 @@ namespace SelvaRel.Views
         async Task SplashWaitAsync()
         {
             VersionModel versionModel = Preference.GetVersionModel();
+            // No configuration, downloaded now or before: as offline, try again or close.
+            if (versionModel == null)
+            {
+                if (await DisplayAlert("Erreur de connexion", "Vous devez être connecté pour continuer.\nVoulez-vous réessayer ?", "Oui", "Non"))
+                {
+                    initData();
+                }
+                else
+                {
+                    Xamarin.Forms.DependencyService.Get<ICloseApplication>().closeApplication();
+                }
+                return;
+            }
             await Task.Delay(1500);
             Application.Current.MainPage = new NavigationPage(new HomePage()) { BarBackgroundColor = Color.FromHex(versionModel.template.headerBackground) };
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using SelvaRel.Models.Version;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
@@ -17,9 +16,9 @@ namespace SelvaRel.Models.Push
 
     public static class Serialize
     {
-        public static VersionModel FromJson(string json) => JsonConvert.DeserializeObject<VersionModel>(json, Converter.Settings);
+        public static PushModel FromJson(string json) => JsonConvert.DeserializeObject<PushModel>(json, Converter.Settings);
 
-        public static string ToJson(this VersionModel self) => JsonConvert.SerializeObject(self, Converter.Settings);
+        public static string ToJson(this PushModel self) => JsonConvert.SerializeObject(self, Converter.Settings);
     }
 
     internal static class Converter
