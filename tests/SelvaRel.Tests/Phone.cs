@@ -62,7 +62,7 @@ namespace SelvaRel.Tests
         {
             Start(appId + "\n", device);
             RunUntil(() => (Application.Current.MainPage as NavigationPage)?.CurrentPage is HomePage);
-            return HomePage.call;
+            return HomePage.current;
         }
 
         public static void RunUntil(Func<bool> done)

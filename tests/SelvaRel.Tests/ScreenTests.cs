@@ -33,7 +33,7 @@ namespace SelvaRel.Tests
             }
             Assert.Contains("Dialer: 0102030405", Output);
             Assert.Contains("Browser: " + Partner, Output);
-            Assert.Equal(Plan, Phone.Address(HomePageDetail.call));
+            Assert.Equal(Plan, Phone.Address(HomePageDetail.current));
         }
 
         [Fact]
@@ -72,7 +72,7 @@ namespace SelvaRel.Tests
             home.IsPresented = true;
             Assert.True(Phone.Follow(menu, "menu:3").Cancel);
             Assert.False(home.IsPresented);
-            Assert.Equal(Plan, Phone.Address(HomePageDetail.call));
+            Assert.Equal(Plan, Phone.Address(HomePageDetail.current));
 
             Assert.True(Phone.Dial(menu, "tel:0102030405"));
             Assert.Contains("Dialer: 0102030405", Output);
@@ -86,7 +86,7 @@ namespace SelvaRel.Tests
         public void PagesShowHttpContentInlineHtmlWithTheLinkScriptOrTheirUrl()
         {
             var home = Phone.Home("2");
-            var page = HomePageDetail.call;
+            var page = HomePageDetail.current;
             var view = Phone.WebView(page);
             var menu = home.Master.FindByName<WebView>("webViewPage");
             Assert.Equal(Home, Phone.Address(page));
@@ -97,11 +97,11 @@ namespace SelvaRel.Tests
             view.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, view.Source, Home, WebNavigationResult.Success));
             Assert.True(page.IsBusy);
             Phone.RunUntil(() => !page.IsBusy);
-            Assert.Equal(WebviewTools.EvaluateJavaScriptAsync(), script);
+            Assert.Equal(WebviewTools.LinkScript(), script);
             script = null;
             Phone.Follow(menu, "menu:2");
             Assert.StartsWith("<h1>Contact</h1>", ((HtmlWebViewSource)view.Source).Html);
-            Assert.Equal(WebviewTools.EvaluateJavaScriptAsync(), script);
+            Assert.Equal(WebviewTools.LinkScript(), script);
 
             Phone.Follow(menu, "menu:3");
             Assert.Equal(Plan, Phone.Address(page));
@@ -115,7 +115,7 @@ namespace SelvaRel.Tests
         public void LinksLoadInPlaceThenPushDetailPagesOtherDomainsGoToTheBrowserAndTelDials()
         {
             Phone.Home();
-            var view = Phone.WebView(HomePageDetail.call);
+            var view = Phone.WebView(HomePageDetail.current);
 
             Assert.False(Phone.Follow(view, "http://www.selvarel.example/actu").Cancel);
             Assert.True(Phone.Follow(view, "http://blog.selvarel.example/actu/1").Cancel);
@@ -136,7 +136,7 @@ namespace SelvaRel.Tests
         {
             Phone.Home();
             var activity = (Android.App.Activity)Forms.Context;
-            var view = Phone.WebView(HomePageDetail.call);
+            var view = Phone.WebView(HomePageDetail.current);
             Phone.Follow(view, "http://www.selvarel.example/actu");
             Phone.Follow(view, "http://www.selvarel.example/actu/1");
             var navigation = (NavigationPage)Application.Current.MainPage;
@@ -166,7 +166,7 @@ namespace SelvaRel.Tests
             var menu = (HomePageMaster)home.Master;
             Connectivity.NetworkAccess = NetworkAccess.None;
             menu.ListView.SelectedItem = menu.ListView.ItemsSource.Cast<HomePageMenuItem>().First();
-            var page = HomePageDetail.call;
+            var page = HomePageDetail.current;
             var retry = page.FindByName<StackLayout>("StackLayoutRetry");
             Assert.True(retry.IsVisible);
             Assert.Null(Phone.Address(page));

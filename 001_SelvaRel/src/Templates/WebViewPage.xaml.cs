@@ -73,7 +73,7 @@ namespace SelvaRel.Templates
                         Html = page.content,
                     };
 
-                    webViewContent.EvaluateJavaScriptAsync(WebviewTools.EvaluateJavaScriptAsync());
+                    webViewContent.EvaluateJavaScriptAsync(WebviewTools.LinkScript());
                     IsBusy = false;
                     return;
                 }
@@ -127,7 +127,7 @@ namespace SelvaRel.Templates
                 catch (Exception) { }
             }
 
-            webViewContent.EvaluateJavaScriptAsync(WebviewTools.EvaluateJavaScriptAsync());
+            webViewContent.EvaluateJavaScriptAsync(WebviewTools.LinkScript());
             await System.Threading.Tasks.Task.Delay(new Random().Next(1000, 2000));
             IsBusy = false;
         }

@@ -29,9 +29,9 @@ namespace SelvaRel.Utils
             return Preferences.Get(Constant.PREF_NOTIFICATION_PUSH_TOKEN, string.Empty);
         }
 
-        public static void SetAppId(string version)
+        public static void SetAppId(string appId)
         {
-            Preferences.Set(Constant.PREF_APP_ID, version);
+            Preferences.Set(Constant.PREF_APP_ID, appId);
         }
 
 

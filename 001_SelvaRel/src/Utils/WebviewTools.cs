@@ -2,7 +2,7 @@ namespace SelvaRel.Utils
 {
     public class WebviewTools
     {
-        public static string EvaluateJavaScriptAsync()
+        public static string LinkScript()
         {
             return "" +
 

@@ -83,9 +83,9 @@ namespace SelvaRel.Views
                             }
                             else if (icone.type == Constant.TYPE_PAGE)
                             {
-                                // Loads the page inside the app through HomePageDetail.call rather
+                                // Loads the page inside the app through HomePageDetail.current rather
                                 // than opening it in the browser.
-                                HomePageDetail.call.loadPage(icone.content);
+                                HomePageDetail.current.loadPage(icone.content);
                             }
                         }
                     }; ;

@@ -15,7 +15,7 @@ namespace SelvaRel.Views
         /// Set in the constructor, so it refers to the most recently built HomePage; other views
         /// reach this screen through it.
         /// </summary>
-        public static HomePage call;
+        public static HomePage current;
         /// <summary>
         /// Holds the detail navigation page after a menu selection; stays null until the first item
         /// is chosen.
@@ -24,7 +24,7 @@ namespace SelvaRel.Views
         public HomePage()
         {
             InitializeComponent();
-            call = this;
+            current = this;
             var settings = Utils.Preference.GetVersionModel();
 
             gridHeaderBackground.BackgroundColor = Color.FromHex(settings.template.headerBackground);
@@ -87,7 +87,7 @@ namespace SelvaRel.Views
                             {
                                 // Page icons load into the current detail view through
                                 // HomePageDetail's static instance rather than pushing a new page.
-                                HomePageDetail.call.loadPage(icone.content);
+                                HomePageDetail.current.loadPage(icone.content);
                             }
                         }
                     };

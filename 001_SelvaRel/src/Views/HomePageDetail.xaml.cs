@@ -11,7 +11,7 @@ namespace SelvaRel.Views
         /// <summary>
         /// init overwrites this, so it holds the most recently constructed instance.
         /// </summary>
-        public static HomePageDetail call;
+        public static HomePageDetail current;
 
         public HomePageDetail()
         {
@@ -37,7 +37,7 @@ namespace SelvaRel.Views
         private void init()
         {
             InitializeComponent();
-            call = this;
+            current = this;
 
             BindingContext = this;
             IsBusy = true;

@@ -72,7 +72,7 @@ namespace SelvaRel.Views
 				}
 				
 			}
-			(sender as WebView).EvaluateJavaScriptAsync(WebviewTools.EvaluateJavaScriptAsync());
+			(sender as WebView).EvaluateJavaScriptAsync(WebviewTools.LinkScript());
 		}
 		
 		private void WebView_Navigating(object sender, WebNavigatingEventArgs e)
@@ -82,13 +82,13 @@ namespace SelvaRel.Views
 #pragma warning disable 4014
 				WebViewPage.levelPageNumber = 0;
 				// Everything after the five-character "menu:" prefix is passed on as the page id.
-				HomePageDetail.call.loadPage(e.Url.Substring(5));
+				HomePageDetail.current.loadPage(e.Url.Substring(5));
 #pragma warning restore 4014
 				Console.WriteLine("id: " + e.Url.Substring(5));
 				// Cancelling keeps the menu web view on its own page while the detail page loads
 				// the target.
 				e.Cancel = true;
-				HomePage.call.IsPresented = false;
+				HomePage.current.IsPresented = false;
 			}
 			else if (!Constant.DOMAINS.Any(e.Url.Contains))
 			{
