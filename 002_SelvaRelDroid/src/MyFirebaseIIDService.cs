@@ -79,7 +79,7 @@ namespace SelvaRel.Droid
 
             Log.Debug(TAG, string.Format(Constant.WEB_PUSH_URL, Preference.GetAppId(), "android", "1", token, id));
 
-            var response = await client.ExecuteGetAsync<PushModel>(request, default(System.Threading.CancellationToken));
+            var response = await client.ExecuteGetAsync<PushModel>(request);
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {

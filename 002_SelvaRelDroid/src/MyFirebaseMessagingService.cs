@@ -5,6 +5,7 @@ using Android.Content;
 using Android.OS;
 using AndroidX.Core.App;
 using Firebase.Messaging;
+using SelvaRel.Utils;
 
 namespace SelvaRel.Droid
 {
@@ -51,15 +52,13 @@ namespace SelvaRel.Droid
             // a no-op, so this runs on every message.
             if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
-                string name = "channel_name";
-                string description = "channel_description";
-                NotificationChannel channel = new NotificationChannel("my_notification_channel", name, NotificationImportance.High)
+                NotificationChannel channel = new NotificationChannel(NotificationsConstants.CHANNEL_ID, "channel_name", NotificationImportance.High)
                 {
-                    Description = description
+                    Description = "channel_description"
                 };
                 NotificationManager notificationManager2 = (NotificationManager)GetSystemService(Android.Content.Context.NotificationService);
                 notificationManager2.CreateNotificationChannel(channel);
-                notificationBuilder.SetChannelId("my_notification_channel");
+                notificationBuilder.SetChannelId(NotificationsConstants.CHANNEL_ID);
             }
 
             var notificationManager = Android.App.NotificationManager.FromContext(this);
@@ -89,7 +88,7 @@ namespace SelvaRel.Droid
                 return;
             }
 
-            var notificationBuilder = new NotificationCompat.Builder(this, "my_notification_channel")
+            var notificationBuilder = new NotificationCompat.Builder(this, NotificationsConstants.CHANNEL_ID)
                                       .SetContentTitle("Header")
                                       .SetSmallIcon(Resource.Drawable.ic_stat_name)
                                       .SetContentText("body")
@@ -100,7 +99,7 @@ namespace SelvaRel.Droid
 
             // Same channel id as above; whichever code first creates the channel sets its name and
             // importance, and later calls do not change them.
-            NotificationChannel channel = new NotificationChannel("my_notification_channel", "FCM Notifications", NotificationImportance.Default);
+            NotificationChannel channel = new NotificationChannel(NotificationsConstants.CHANNEL_ID, "FCM Notifications", NotificationImportance.Default);
             notificationManager.CreateNotificationChannel(channel);
 
             notificationManager.Notify(new Random().Next(), notificationBuilder.Build());

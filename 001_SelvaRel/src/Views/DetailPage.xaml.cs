@@ -88,7 +88,7 @@ namespace SelvaRel.Views
                                 HomePageDetail.current.loadPage(icone.content);
                             }
                         }
-                    }; ;
+                    };
 
                     stackLayoutIcons.Children.Add(imageButton);
                 }

@@ -106,7 +106,7 @@ namespace SelvaRel.Views
 
             // Builds a fresh HomePageDetail for each selection, passing the menu item Id as the
             // constructor argument.
-            var page = (Page)Activator.CreateInstance(typeof(HomePageDetail), item.Id);
+            var page = new HomePageDetail(item.Id);
             page.Title = item.Title;
 
             Detail = new NavigationPage(page);

@@ -79,11 +79,9 @@ namespace SelvaRel.Views
 		{
 			if (e.Url.StartsWith("menu:"))
 			{
-#pragma warning disable 4014
 				WebViewPage.levelPageNumber = 0;
 				// Everything after the five-character "menu:" prefix is passed on as the page id.
 				HomePageDetail.current.loadPage(e.Url.Substring(5));
-#pragma warning restore 4014
 				Console.WriteLine("id: " + e.Url.Substring(5));
 				// Cancelling keeps the menu web view on its own page while the detail page loads
 				// the target.

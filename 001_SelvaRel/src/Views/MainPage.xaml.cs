@@ -54,7 +54,7 @@ namespace SelvaRel.Views
         {
             string version = Preference.GetLastVersion();
             VersionModel data = Preference.GetVersionModel();
-            if ((Connectivity.NetworkAccess != NetworkAccess.Internet && data == null))
+            if (Connectivity.NetworkAccess != NetworkAccess.Internet && data == null)
             {
                 
                 Device.BeginInvokeOnMainThread(() =>

@@ -168,9 +168,9 @@ namespace SelvaRel.Models.Version
         /// Deserialization uses the shared settings below, so the Required rules above apply. A
         /// missing AllowNull key makes this call throw.
         /// </summary>
-        public static VersionModel FromJson(string json) => JsonConvert.DeserializeObject<VersionModel>(json, SelvaRel.Models.Version.Converter.Settings);
+        public static VersionModel FromJson(string json) => JsonConvert.DeserializeObject<VersionModel>(json, Converter.Settings);
         
-        public static string ToJson(this VersionModel self) => JsonConvert.SerializeObject(self, SelvaRel.Models.Version.Converter.Settings);
+        public static string ToJson(this VersionModel self) => JsonConvert.SerializeObject(self, Converter.Settings);
     }
 
     internal static class Converter
